@@ -1,0 +1,40 @@
+using Eco.Gameplay.Property;
+using Eco.Gameplay.GameActions;
+using Eco.Gameplay.Players;
+using Eco.Gameplay.Systems.Chat;
+using Eco.Shared.Localization;
+
+namespace Eco.Mods
+{
+    public class UnclaimAllCommand : IChatCommandHandler
+    {
+        [ChatCommand("Unclaim all properties of given player.", ChatAuthorizationLevel.Admin)]
+        public static void UnclaimAll(User user, string player)
+        {
+            if (user.IsAdmin)
+            {
+                // An empty name does nothing and sends no reply to the admin.
+                if (player.Length > 0)
+                {
+                    User unclaimUser = UserManager.FindUserByName(player);
+                    if (unclaimUser == null)
+                    {
+                        ChatManager.ServerMessageToPlayerAlreadyLocalized("'" + player + "' not found!", user);
+                        return;
+                    }
+
+                    // Every deed stays in place; only the objects attached to it are released.
+                    foreach (Deed deed in unclaimUser.GetAllProperty())
+                    {
+                        foreach (IOwnableHandle handle in deed.OwnedObjects)
+                        {
+                            // Removes each owned object from the deed while walking its
+                            // OwnedObjects collection.
+                            deed.RemoveOwnable(handle);
+                        }
+                    }
+                }
+            }
+        }
+    }
+}
