@@ -58,4 +58,12 @@ public class JobTests
         Assert.DoesNotContain(output, l => l.StartsWith("[Bob]"));
         Assert.Contains("[Admin] 'Nobody' not found!", output);
     }
+
+    [Fact]
+    public void UnclaimAllReleasesEveryObjectOfTheDeeds()
+    {
+        string[] output = Run("Admin: /unclaimall Bob", "Admin: /unclaimall Nobody");
+        Assert.Contains(output, l => l.StartsWith("Bob:") && l.Contains("deeds [];"));
+        Assert.Contains("[Admin] 'Nobody' not found!", output);
+    }
 }

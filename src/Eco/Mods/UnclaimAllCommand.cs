@@ -3,6 +3,7 @@ using Eco.Gameplay.GameActions;
 using Eco.Gameplay.Players;
 using Eco.Gameplay.Systems.Chat;
 using Eco.Shared.Localization;
+using System.Linq;
 
 namespace Eco.Mods
 {
@@ -26,10 +27,9 @@ namespace Eco.Mods
                     // Every deed stays in place; only the objects attached to it are released.
                     foreach (Deed deed in unclaimUser.GetAllProperty())
                     {
-                        foreach (IOwnableHandle handle in deed.OwnedObjects)
+                        // Walks a copy, since RemoveOwnable changes OwnedObjects.
+                        foreach (IOwnableHandle handle in deed.OwnedObjects.ToList())
                         {
-                            // Removes each owned object from the deed while walking its
-                            // OwnedObjects collection.
                             deed.RemoveOwnable(handle);
                         }
                     }
