@@ -79,8 +79,8 @@ public class JDGiftItem : Item
             // skill items are never handed out.
             while (!ItemUtils.CanItemExistInInventories(newItem) || newItem.Group.Contains("Skill"))
             {
-                newItem = Item.RandomItem;
                 ChatManager.ServerMessageToPlayerAlreadyLocalized(newItem.Group + " removed!", player.User);
+                newItem = Item.RandomItem;
             }
 
             // A failed add is silently dropped but still counts toward the total, so a full

@@ -40,6 +40,7 @@ public class JobTests
     {
         string[] output = Run(Enumerable.Repeat("Alice: use JDGiftItem", 30).ToArray());
         Assert.DoesNotContain(output, l => l.Contains("SkillBookItem"));
+        Assert.All(output.Where(l => l.EndsWith("removed!")), l => Assert.Equal("[Alice] Skill Books removed!", l));
     }
 
     [Fact]
