@@ -85,7 +85,7 @@ public class JDGiftItem : Item
 
             // A failed add is silently dropped but still counts toward the total, so a full
             // inventory loses items rather than retrying.
-            if (((Inventory)player.User.Inventory).TryAddItem(newItem).Success)
+            if (player.User.Inventory.TryAddItem(newItem).Success)
             {
                 ChatManager.ServerMessageToPlayerAlreadyLocalized(newItem.FriendlyName + " added!", player.User);
                 ChatManager.ServerMessageToPlayerAlreadyLocalized("Group: " + newItem.Group, player.User);
