@@ -10,7 +10,7 @@ using Eco.Gameplay.Items;
 using Eco.Gameplay.Skills;
 
 [Serialized]
-[WeightAttribute(100)] // Item weight
+[Weight(100)] // Item weight
 public class JDCoinItem : Item
 {
     public override LocString DisplayName { get { return Localizer.DoStr("JDCoinItem"); } }
@@ -44,7 +44,7 @@ public class JDCoinItem : Item
 
 
 [Serialized]
-[WeightAttribute(1000)] // Item weight
+[Weight(1000)] // Item weight
 public class JDGiftItem : Item
 {
 
